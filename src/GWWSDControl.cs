@@ -37,7 +37,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             // The labels take localized text only at run time and only when the data proxy is
             // available. In the designer, or without the proxy, the template's own text stays.
             // This runs every time the template is applied.
-            if (!DesignerProperties.GetIsInDesignMode(this) && DataCenter.ProxyIsOk)
+            if (!DesignerProperties.GetIsInDesignMode(this) && DataCenter.DataCenter.ProxyIsOk)
             {
                 tempratureblock.Text = ResourceService.GetString("AlarmCenter.bin.GWWpfCustomControlLibrary.Temperature");
                 humidityblock.Text = ResourceService.GetString("AlarmCenter.bin.GWWpfCustomControlLibrary.Humidity");
