@@ -804,7 +804,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 				Canvas content = (rootScrollViewer.Content as ContentPresenter).Content as Canvas;
 				if (content != null)
 				{
-
+					// A canvas page takes two-number positions, and right-clicking it records one.
+					Alarm2DPositonVisibility = Visibility.Visible;
+					content.PreviewMouseRightButtonDown += new MouseButtonEventHandler(rootViewbox_PreviewMouseRightButtonDown);
 				}
 			}
 		}
