@@ -452,6 +452,26 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 	}
 	
 	/// <summary>
+	/// Takes the camera's LookDirection and returns its Position: on the line through the pie's
+	/// centre along LookDirection, 55√2 away, so (0,1,-1) gives 0,-55,55 and (0,0,-1) gives 0,0,77.8.
+	/// </summary>
+	public class CameraPositionConverter : System.Windows.Data.IValueConverter
+	{
+		object System.Windows.Data.IValueConverter.Convert(object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
+		{
+			Vector3D lookDirection = (Vector3D)value;
+			lookDirection.Normalize();
+			
+			return (Point3D)(lookDirection * (-55 * System.Math.Sqrt(2)));
+		}
+		
+		object System.Windows.Data.IValueConverter.ConvertBack(object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
+		{
+			throw new NotImplementedException();
+		}
+	}
+	
+	/// <summary>
 	/// Takes the horizontal and vertical ScrollBarVisibility values, in that order, and returns the
 	/// tooltip text.
 	/// </summary>
