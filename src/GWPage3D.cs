@@ -56,13 +56,13 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         public virtual void DoAttach(string plStr)
         {
             // Content is either an IGWPageContent itself or a Grid whose first child is the page;
-            // any other Content type makes the Grid cast yield null and the Children access throw.
-            IGWPageContent pageContent;
+            // any other Content, no Content or an empty Grid leaves pageContent null.
+            IGWPageContent pageContent = null;
             if (this.Content is IGWPageContent)
             {
                 pageContent = this.Content as IGWPageContent;
             }
-            else
+            else if (this.Content is Grid && (this.Content as Grid).Children.Count > 0)
             {
                 pageContent = (this.Content as Grid).Children[0] as IGWPageContent;
             }
@@ -79,12 +79,12 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         {
             // Same lookup as DoAttach, so Dispose reaches the same inner page that received the
             // attach parameter.
-            IGWPageContent pageContent;
+            IGWPageContent pageContent = null;
             if (this.Content is IGWPageContent)
             {
                 pageContent = this.Content as IGWPageContent;
             }
-            else
+            else if (this.Content is Grid && (this.Content as Grid).Children.Count > 0)
             {
                 pageContent = (this.Content as Grid).Children[0] as IGWPageContent;
             }
@@ -119,12 +119,12 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             base.OnApplyTemplate();
             // Done after the template is applied so the inner page receives the help path and
             // EPID_AMID that were set on this wrapper before it loaded.
-            IGWPageContent pageContent;
+            IGWPageContent pageContent = null;
             if (this.Content is IGWPageContent)
             {
                 pageContent = this.Content as IGWPageContent;
             }
-            else
+            else if (this.Content is Grid && (this.Content as Grid).Children.Count > 0)
             {
                 pageContent = (this.Content as Grid).Children[0] as IGWPageContent;
             }

@@ -1038,6 +1038,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			vb.Child = null;
 			rootScrollViewer.Content = content;
 			btnSetViewboxFullOrReal.Visibility = Visibility.Hidden;
+			btnSetViewboxFullOrReal.Click -= new RoutedEventHandler(btnSetViewboxFullOrReal_Click);
+			rootScrollViewer.PreviewMouseWheel -= new MouseWheelEventHandler(rootScrollViewer_PreviewMouseWheel);
 		}
 
 		void btnSetViewboxFullOrReal_Click(object sender, RoutedEventArgs e)
@@ -1112,7 +1114,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
 		void rootScrollViewer_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			BeginDragByMouse(e);
+			CheckForClickControls(sender, e);
 		}
 
 		private void BeginDragByMouse(MouseButtonEventArgs e)

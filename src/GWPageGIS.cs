@@ -38,9 +38,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         public string AlarmPositonParam
         {
             get { return (string)GetValue(AlarmPositonParamProperty); }
-            // The private setter means only this class can change the alarm-position parameter;
-            // bindings and callers can only read it.
-            private set { SetValue(AlarmPositonParamProperty, value); }
+            // Nothing in this class records a position, so the page author sets the parameter in
+            // markup or code.
+            set { SetValue(AlarmPositonParamProperty, value); }
         }
 
         /// <summary>

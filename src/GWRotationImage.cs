@@ -78,7 +78,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                 // one seen at Loaded.
                 image.rtRotate.CenterX = image.ActualWidth / 2;
                 image.rtRotate.CenterY = image.ActualHeight / 2;
-                if (Convert.ToBoolean(e.NewValue))
+                // Speed zero means stopped, so the storyboard begins only with a non-zero speed;
+                // OnRotationSpeedChanged begins it once the speed becomes non-zero.
+                if (Convert.ToBoolean(e.NewValue) && image.RotationSpeed != 0)
                 {
                     // The storyboard is begun as controllable with this image as its owner, so
                     // Stop(image) can halt it later.

@@ -239,8 +239,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			CreateTriangle(triangleMesh, vertexNumber, 0, vertexNumber -1);
 			
 			// Each pair of triangles forms one quad of the curved outer wall between front rim
-			// point i and its back copy.
-			for (int i = 1; i < vertexNumber; i ++ ) {
+			// point i and its back copy; the last rim point, vertexNumber-1, has no next one.
+			for (int i = 1; i < vertexNumber - 1; i ++ ) {
 				CreateTriangle(triangleMesh, i, i + vertexNumber, i + 1);
 				CreateTriangle(triangleMesh, i + 1, i + vertexNumber, i + vertexNumber + 1);
 			}
@@ -356,13 +356,13 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		{
 			ModelUIElement3D pieSlice = sender as ModelUIElement3D;
 			
-			// Moves the pie slice back in
-			pieSlice.Transform = new TranslateTransform3D(pieSlice.Transform.Value.OffsetX, pieSlice.Transform.Value.OffsetY, 0);
+			// Moves the pie slice back in; SetCurrentValue keeps the PopOutDistance binding.
+			pieSlice.SetCurrentValue(ModelUIElement3D.TransformProperty, new TranslateTransform3D(pieSlice.Transform.Value.OffsetX, pieSlice.Transform.Value.OffsetY, 0));
 			
-			// Expects the MaterialGroup set on mouse enter, with the diffuse material as its first
-			// child.
+			// Expects the MaterialGroup set on mouse enter, with the slice's own bound diffuse
+			// material as its first child; that material is put back.
 			MaterialGroup mgx = (pieSlice.Model as GeometryModel3D).Material as MaterialGroup;
-			DiffuseMaterial material = new DiffuseMaterial(( mgx.Children[0] as DiffuseMaterial).Brush);
+			DiffuseMaterial material = mgx.Children[0] as DiffuseMaterial;
 			(pieSlice.Model as GeometryModel3D).Material = material;
 		}
 		
@@ -370,14 +370,14 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		{
 			ModelUIElement3D pieSlice = sender as ModelUIElement3D;
 			
-			// Brings the pie slice out
-			pieSlice.Transform = new TranslateTransform3D(pieSlice.Transform.Value.OffsetX, pieSlice.Transform.Value.OffsetY, 3);
+			// Brings the pie slice out; SetCurrentValue keeps the PopOutDistance binding.
+			pieSlice.SetCurrentValue(ModelUIElement3D.TransformProperty, new TranslateTransform3D(pieSlice.Transform.Value.OffsetX, pieSlice.Transform.Value.OffsetY, 3));
 			
 			MaterialGroup mg = new MaterialGroup();
 			
-			// Expects a plain DiffuseMaterial, as set when the slice was created or on mouse
-			// leave.
-			mg.Children.Add(new DiffuseMaterial(((pieSlice.Model as GeometryModel3D).Material as DiffuseMaterial).Brush));
+			// Expects the slice's bound DiffuseMaterial, as set when the slice was created or on
+			// mouse leave; it goes into the group itself, so BrushA or BrushB still recolours it.
+			mg.Children.Add((pieSlice.Model as GeometryModel3D).Material as DiffuseMaterial);
 			mg.Children.Add(new SpecularMaterial(Brushes.White, 10));
 			mg.Children.Add(new EmissiveMaterial(((pieSlice.Model as GeometryModel3D).Material as DiffuseMaterial).Brush));
 			(pieSlice.Model as GeometryModel3D).Material = mg;

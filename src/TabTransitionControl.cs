@@ -21,8 +21,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         private int _lastIndex = -2;
 
         /// <summary>
-        /// Created once, on load or when IsLooped turns true after load. Later IsLooped changes
-        /// only pause or resume it.
+        /// Created once, on load or when IsLooped turns true after load. Later IsLooped changes,
+        /// Unloaded and Loaded only pause or resume it.
         /// </summary>
         private DispatcherTimer _restTimer;//设置定时器用来实现循环过渡
         private int _currentIndex;//存储当前选中标签的索引
@@ -129,6 +129,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             SetTransition();
             this.SelectionChanged += new SelectionChangedEventHandler(TabTransitionControl_SelectionChanged);
             this.Loaded += new RoutedEventHandler(TabTransitionControl_Loaded);
+            this.Unloaded += new RoutedEventHandler(TabTransitionControl_Unloaded);
         }
 
         #endregion
@@ -269,6 +270,19 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             {
                 StartLoopingTransition();
             }
+            else if (IsLooped)
+            {
+                // Restarts the timer that Unloaded stopped.
+                ResumeLoopingTransition();
+            }
+        }
+        void TabTransitionControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // A running timer would go on ticking, and keep this control alive, off screen.
+            if (_restTimer != null)
+            {
+                PauseLoopingTransition();
+            }
         }
         void TabTransitionControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -297,9 +311,10 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
             _lastIndex = _currentIndex;
 
-            // With no storyboard nothing raises TransitionCompleted, so the loop timer would never
-            // restart. It is raised directly here instead.
-            if (IsLooped && !IsApplyTransition)
+            // When no storyboard is playing (transitions off, or a tab content that is not a
+            // generated FrameworkElement) nothing raises TransitionCompleted, so the loop timer
+            // would never restart. It is raised directly here instead.
+            if (IsLooped && !_isPlaying)
             {
                 NotifyTransitionCompleted();
             }
@@ -475,7 +490,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             _restTimer.Stop();
 
             //if _restTimer gets the tick event, set the SelectedIndex to the next tabitem.
-            if (this.Items.Count > 0)
+            if (this.Items.Count > 1)
             {
                 _currentIndex = this.SelectedIndex;
                 // Wraps around. With 3 items, index 2 goes to 0; with no selection, -1 goes to 0.
@@ -484,8 +499,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             }
             else
             {
-                // With no items there is no selection change to restart the timer, so it restarts
-                // here to retry.
+                // With fewer than two items there is no selection change to restart the timer, so
+                // it restarts here to retry.
                 _restTimer.Start();
             }
         }

@@ -299,9 +299,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             // above need the old index.
             _lastIndex = _currentIndex;
 
-            // With transitions off no storyboard finishes, so the completion event is raised here
-            // to restart the loop timer.
-            if (IsLooped && !IsApplyTransition)
+            // When no storyboard is playing (transitions off, or a page missing from the container)
+            // none finishes, so the completion event is raised here to restart the loop timer.
+            if (IsLooped && !_isPlaying)
             {
                 NotifyTransitionCompleted();
             }
@@ -530,7 +530,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             // Stopped during the page change and started again by the TransitionCompleted handler,
             // so the rest period counts from the end of the animation.
             _restTimer.Stop();
-            if (this.Items.Count > 0)
+            if (this.Items.Count > 1)
             {
                 _currentIndex = this.SelectedIndex;
                 // Wraps around after the last page, for example with 3 items index 2 goes to 0.
@@ -539,8 +539,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             }
             else
             {
-                // With no items nothing will raise completion, so the timer restarts itself to
-                // check again later.
+                // With fewer than two items the selection cannot change and nothing will raise
+                // completion, so the timer restarts itself to check again later.
                 _restTimer.Start();
             }
         }
@@ -573,7 +573,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         /// </summary>
         private FrameworkElement GetItem(int currentIndex)
         {
-            if (currentIndex >= 0 && currentIndex < this.Items.Count && ChildContainer != null)
+            if (currentIndex >= 0 && ChildContainer != null && currentIndex < ChildContainer.Children.Count)
             {
                 return ChildContainer.Children[currentIndex] as FrameworkElement;
             }
