@@ -78,7 +78,6 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
         private void GWPage2DManipulationDelta(ManipulationDeltaEventArgs e)
         {
-            ManipulationDelta delta = e.DeltaManipulation;
             // Two or more touch points are treated as a pinch; only the X scale factor is used.
             if (e.Manipulators.Count() >= 2) // Zoom
             {
@@ -105,20 +104,20 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             var contentControl = this.TemplatedParent as AlarmCenter.GWWpfCustomControlLibrary.GWPageContentControl;
             if (viewbox != null && contentControl != null)
             {
-                double temp2 = viewbox.ActualHeight;
+                double currentHeight = viewbox.ActualHeight;
                 if (scale >= 1.0)
                 {
                     // The pinch change is damped by StepLength; with scale 1.2, StepLength 0.5 and
                     // height 400 the new height is 400×1.1 = 440, capped at ViewboxMaxHeight.
-                    double newHeight = temp2 * (1.0 + (scale - 1.0) * contentControl.StepLength);
+                    double newHeight = currentHeight * (1.0 + (scale - 1.0) * contentControl.StepLength);
                     viewbox.Height = (newHeight > contentControl.ViewboxMaxHeight ? contentControl.ViewboxMaxHeight : newHeight);
                 }
                 if (scale < 1.0)
                 {
                     // Shrinking mirrors growing; scale 0.8, StepLength 0.5 and height 400 give
                     // 360, floored at ViewboxMinHeight.
-                    double nweHeight = temp2 * (1.0 - (1.0 - scale) * contentControl.StepLength);
-                    viewbox.Height = (nweHeight < contentControl.ViewboxMinHeight ? contentControl.ViewboxMinHeight : nweHeight);
+                    double newHeight = currentHeight * (1.0 - (1.0 - scale) * contentControl.StepLength);
+                    viewbox.Height = (newHeight < contentControl.ViewboxMinHeight ? contentControl.ViewboxMinHeight : newHeight);
                 }
             }
         }
