@@ -142,23 +142,23 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             {
                 image.rtRotate.CenterX = image.ActualWidth / 2;
                 image.rtRotate.CenterY = image.ActualHeight / 2;
-                double num = Convert.ToDouble(e.NewValue);
+                double speed = Convert.ToDouble(e.NewValue);
                 // The sign only picks the direction. Negative animates the angle from 360 to 0
                 // (counter-clockwise) and positive from 0 to 360 (clockwise). Zero leaves From and
                 // To as they were.
-                if (num < 0)
+                if (speed < 0)
                 {
                     image.daRotate.From = 360;
                     image.daRotate.To = 0;
                 }
-                if (num > 0)
+                if (speed > 0)
                 {
                     image.daRotate.From = 0;
                     image.daRotate.To = 360;
                 }
                 // Zero stops the animation and must bypass the duration code, since 1/0 is
                 // infinity and TimeSpan.FromSeconds rejects it.
-                if (num == 0)
+                if (speed == 0)
                 {
                     image.sbRotate.Stop(image);
                 }
@@ -169,14 +169,14 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                     // One full turn lasts 1/|speed| seconds. Speed 2 gives 0.5 s per turn, and
                     // speed -0.25 gives 4 s per turn counter-clockwise. The storyboard is stopped
                     // and begun again so the new duration takes effect at once.
-                    image.daRotate.Duration = new Duration(TimeSpan.FromSeconds(1 / Math.Abs(num)));
+                    image.daRotate.Duration = new Duration(TimeSpan.FromSeconds(1 / Math.Abs(speed)));
                     image.sbRotate.Begin(image, true);
                 }
                 else//改变下一轮旋转的速度
                 {
                     // While not rotating, only the duration is stored. It applies the next time
                     // IsRotating begins the storyboard.
-                    image.daRotate.Duration = new Duration(TimeSpan.FromSeconds(1 / Math.Abs(num)));
+                    image.daRotate.Duration = new Duration(TimeSpan.FromSeconds(1 / Math.Abs(speed)));
                 }
             }
         }
@@ -268,8 +268,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             {
                 // Null converts to 0, and strings are parsed with the current culture. Format,
                 // cast and overflow errors are SystemExceptions, so they also yield 0.
-                double val = Convert.ToDouble(value);
-                return val;
+                return Convert.ToDouble(value);
             }
             catch (SystemException)
             {

@@ -413,9 +413,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		object System.Windows.Data.IValueConverter.Convert(object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
 		{
 			try {
-				double para = System.Convert.ToDouble(value);
-				
-				return para;
+				return System.Convert.ToDouble(value);
 			} catch (SystemException) {
 				return 0.0;
 			}
