@@ -172,12 +172,12 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			
 			// Angles are fractions of a full turn: slice A runs from 0 to PercentA, and slice B
 			// starts where A ends.
-			ModelUIElement3D slice = CreateSlice(this.PercentA, 0, "BrushA");
+			CreateSlice(this.PercentA, 0, "BrushA");
 			
 			if (this.PercentB == 0) {
-				ModelUIElement3D slice2 = CreateSlice(1-this.PercentA, this.PercentA,  "BrushB");
+				CreateSlice(1-this.PercentA, this.PercentA,  "BrushB");
 			} else {
-				ModelUIElement3D slice2 = CreateSlice(this.PercentB, this.PercentA, "BrushB");
+				CreateSlice(this.PercentB, this.PercentA, "BrushB");
 			}
 		}
 		
@@ -438,9 +438,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			// middle direction.
 			Point translation = new Point(popOutDistance * System.Math.Sin( translationAngle ), -popOutDistance * System.Math.Cos( translationAngle ));
 			
-			Transform3D myTranslateTransform = new TranslateTransform3D(translation.X, translation.Y, 0);
-
-			return myTranslateTransform;
+			return new TranslateTransform3D(translation.X, translation.Y, 0);
 		}
 		
 		object System.Windows.Data.IValueConverter.ConvertBack(object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
