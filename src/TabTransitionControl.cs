@@ -226,9 +226,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         private static void OnIsLoopedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             TabTransitionControl transitionControl = d as TabTransitionControl;
-            var result = (bool)e.NewValue;
+            var isLooped = (bool)e.NewValue;
 
-            if (result)
+            if (isLooped)
             {
                 // After the first start the timer is never recreated, only restarted or stopped.
                 if (transitionControl._restTimer != null)
@@ -363,7 +363,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
             // Begins against TransitionContainer so storyboard targets resolve on the elements
             // placed there.
-            sb.Begin((FrameworkElement)this.TransitionContainer);
+            sb.Begin(this.TransitionContainer);
         }
 
         private void SwitchToTransitionMode(bool isTransition)
@@ -435,22 +435,19 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                 case TransitionType.Cube:
                     if (Transition == null || Transition.GetType() != typeof(CubeTransition))
                     {
-                        CubeTransition cubeTransition = new CubeTransition();
-                        Transition = cubeTransition;
+                        Transition = new CubeTransition();
                     }
                     break;
                 case TransitionType.Flip:
                     if (Transition == null || Transition.GetType() != typeof(FlipTransition))
                     {
-                        FlipTransition flipTransition = new FlipTransition();
-                        Transition = flipTransition;
+                        Transition = new FlipTransition();
                     }
                     break;
                 case TransitionType.Slide:
                     if (Transition == null || Transition.GetType() != typeof(SlideTransition))
                     {
-                        SlideTransition slideTransition = new SlideTransition();
-                        Transition = slideTransition;
+                        Transition = new SlideTransition();
                     }
                     break;
                 case TransitionType.Genie:
@@ -458,8 +455,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                     // Genie and any unknown value fall back to the cube transition.
                     if (Transition == null || Transition.GetType() != typeof(CubeTransition))
                     {
-                        CubeTransition cubeTransition = new CubeTransition();
-                        Transition = cubeTransition;
+                        Transition = new CubeTransition();
                     }
                     break;
             }
@@ -494,8 +490,8 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             {
                 _currentIndex = this.SelectedIndex;
                 // Wraps around. With 3 items, index 2 goes to 0; with no selection, -1 goes to 0.
-                int i = (_currentIndex + 1) % this.Items.Count;
-                this.SelectedIndex = i;
+                int nextIndex = (_currentIndex + 1) % this.Items.Count;
+                this.SelectedIndex = nextIndex;
             }
             else
             {

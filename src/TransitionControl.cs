@@ -230,23 +230,20 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                 case TransitionType.Cube:
                     if (Transition == null || Transition.GetType() != typeof(CubeTransition))
                     {
-                        CubeTransition t = new CubeTransition();
-                        Transition = t;
+                        Transition = new CubeTransition();
                     }
                     break;
 
                 case TransitionType.Flip:
                     if (Transition == null || Transition.GetType() != typeof(FlipTransition))
                     {
-                        FlipTransition t = new FlipTransition();
-                        Transition = t;
+                        Transition = new FlipTransition();
                     }
                     break;
                 case TransitionType.Slide:
                     if (Transition == null || Transition.GetType() != typeof(SlideTransition))
                     {
-                        SlideTransition t = new SlideTransition();
-                        Transition = t;
+                        Transition = new SlideTransition();
                     }
                     break;
                 case TransitionType.Genie:
@@ -254,8 +251,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                     // Genie and unknown values fall back to the cube transition.
                     if (Transition == null || Transition.GetType() != typeof(CubeTransition))
                     {
-                        CubeTransition t = new CubeTransition();
-                        Transition = t;
+                        Transition = new CubeTransition();
                     }
                     break;
             }
@@ -310,20 +306,20 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
         {
             // Moving to a lower index plays the configured direction reversed, so going back
             // animates opposite to going forward.
-            bool directionTag = currentIndex < lastIndex;//true向左，false向右
+            bool backward = currentIndex < lastIndex;//true向左，false向右
             switch (this.TransitionDirection)
             {
                 case Direction.LeftToRight:
-                    Transition.Rotation = directionTag ? Direction.RightToLeft : Direction.LeftToRight;
+                    Transition.Rotation = backward ? Direction.RightToLeft : Direction.LeftToRight;
                     break;
                 case Direction.RightToLeft:
-                    Transition.Rotation = directionTag ? Direction.LeftToRight : Direction.RightToLeft;
+                    Transition.Rotation = backward ? Direction.LeftToRight : Direction.RightToLeft;
                     break;
                 case Direction.TopToBottom:
-                    Transition.Rotation = directionTag ? Direction.BottomToTop : Direction.TopToBottom;
+                    Transition.Rotation = backward ? Direction.BottomToTop : Direction.TopToBottom;
                     break;
                 case Direction.BottomToTop:
-                    Transition.Rotation = directionTag ? Direction.TopToBottom : Direction.BottomToTop;
+                    Transition.Rotation = backward ? Direction.TopToBottom : Direction.BottomToTop;
                     break;
             }
         }
