@@ -43,7 +43,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		{
 			get
 			{
-				return (object)GetValue(PageToolsProperty);
+				return GetValue(PageToolsProperty);
 			}
 			set
 			{
@@ -219,7 +219,6 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
 		public static string GetPageHelpPath(string pageClassName)
 		{
-			string result = null;
 			if (AlarmCenter.DataCenter.DataCenter.ProxyIsOk)
 			{
 				// Single quotes are doubled because the class name is placed inside a quoted SQL
@@ -227,19 +226,19 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 				string safeClassName = (pageClassName ?? string.Empty).Replace("'", "''");
 				// GWAddinModule is checked first. GWEquipPages is used only when it has no row for
 				// this class.
-				object objectFromSQL = AlarmCenter.DataCenter.DataCenter.db_proxy.GetObjectFromSQL(string.Format("SELECT HelpPath FROM GWAddinModule WHERE ClassName LIKE '{0}'", safeClassName));
-				if (objectFromSQL != null)
+				object addinModuleHelpPath = AlarmCenter.DataCenter.DataCenter.db_proxy.GetObjectFromSQL(string.Format("SELECT HelpPath FROM GWAddinModule WHERE ClassName LIKE '{0}'", safeClassName));
+				if (addinModuleHelpPath != null)
 				{
-					return objectFromSQL.ToString().Trim();
+					return addinModuleHelpPath.ToString().Trim();
 				}
-				object objectFromSQL2 = AlarmCenter.DataCenter.DataCenter.db_proxy.GetObjectFromSQL(string.Format("SELECT HelpPath FROM GWEquipPages WHERE Pages LIKE '{0}'", safeClassName));
-				if (objectFromSQL2 != null)
+				object equipPagesHelpPath = AlarmCenter.DataCenter.DataCenter.db_proxy.GetObjectFromSQL(string.Format("SELECT HelpPath FROM GWEquipPages WHERE Pages LIKE '{0}'", safeClassName));
+				if (equipPagesHelpPath != null)
 				{
-					return objectFromSQL2.ToString().Trim();
+					return equipPagesHelpPath.ToString().Trim();
 				}
 			}
 			// Returns null when the data proxy is unavailable or neither table has a match.
-			return result;
+			return null;
 		}
 
 		public static string GetPageHelpPath(string pageClassName, bool isInDesignMode)
@@ -539,9 +538,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		/// </summary>
 		private string alarmPositonParm;
 		Storyboard StoryTurn2AlarmPositon;
-		DoubleAnimation DaVH1;
-		DoubleAnimation DaXV1;
-		DoubleAnimation DaYV1;
+		DoubleAnimation heightAnimation;
+		DoubleAnimation horizontalOffsetAnimation;
+		DoubleAnimation verticalOffsetAnimation;
 
 		#endregion
 
@@ -566,10 +565,10 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			this.Resources.MergedDictionaries.Add(AlarmCenterTheme.ThemeResources);
 			this.Loaded += new RoutedEventHandler(GWPageContentControl_Loaded);
 			//初始化页面帮助路径
-			string classN = this.GetType().FullName;
+			string className = this.GetType().FullName;
 			// The help path is resolved once, per concrete page type. It decides whether the help
 			// button is shown.
-			HelpPath = GetPageHelpPath(classN, DesignerProperties.GetIsInDesignMode(this));
+			HelpPath = GetPageHelpPath(className, DesignerProperties.GetIsInDesignMode(this));
 		}
 		#endregion
 
@@ -662,8 +661,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		/// </summary>
 		public static void ShowOrHidePadWhenLoaded(FrameworkElement page)
 		{
-			IGWPageContent p = null;
-			p = page as IGWPageContent;
+			IGWPageContent p = page as IGWPageContent;
 			if (p != null)
 			{
 				// HasBeenLoaded guards against hooking the parent twice on later loads.
@@ -848,30 +846,30 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			StoryTurn2AlarmPositon.FillBehavior = FillBehavior.Stop;
 			StoryTurn2AlarmPositon.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
 
-			DaVH1 = new DoubleAnimation();
-			DaVH1.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
-			DaVH1.FillBehavior = FillBehavior.HoldEnd;
-			Storyboard.SetTarget(DaVH1, rootViewbox);
-			Storyboard.SetTargetProperty(DaVH1, new PropertyPath("Height"));
+			heightAnimation = new DoubleAnimation();
+			heightAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
+			heightAnimation.FillBehavior = FillBehavior.HoldEnd;
+			Storyboard.SetTarget(heightAnimation, rootViewbox);
+			Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("Height"));
 
-			DaXV1 = new DoubleAnimation();
-			DaXV1.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
-			DaXV1.FillBehavior = FillBehavior.HoldEnd;
-			Storyboard.SetTarget(DaXV1, rootScrollViewer);
+			horizontalOffsetAnimation = new DoubleAnimation();
+			horizontalOffsetAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
+			horizontalOffsetAnimation.FillBehavior = FillBehavior.HoldEnd;
+			Storyboard.SetTarget(horizontalOffsetAnimation, rootScrollViewer);
 			// SetHorizontalOffset and SetVerticalOffset are animatable properties on
 			// MultitouchScrollViewer. They are used because the ScrollViewer offsets themselves
 			// cannot be animated.
-			Storyboard.SetTargetProperty(DaXV1, new PropertyPath("SetHorizontalOffset"));
+			Storyboard.SetTargetProperty(horizontalOffsetAnimation, new PropertyPath("SetHorizontalOffset"));
 
-			DaYV1 = new DoubleAnimation();
-			DaYV1.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
-			DaYV1.FillBehavior = FillBehavior.HoldEnd;
-			Storyboard.SetTarget(DaYV1, rootScrollViewer);
-			Storyboard.SetTargetProperty(DaYV1, new PropertyPath("SetVerticalOffset"));
+			verticalOffsetAnimation = new DoubleAnimation();
+			verticalOffsetAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(turnInterval));
+			verticalOffsetAnimation.FillBehavior = FillBehavior.HoldEnd;
+			Storyboard.SetTarget(verticalOffsetAnimation, rootScrollViewer);
+			Storyboard.SetTargetProperty(verticalOffsetAnimation, new PropertyPath("SetVerticalOffset"));
 
-			StoryTurn2AlarmPositon.Children.Add(DaVH1);
-			StoryTurn2AlarmPositon.Children.Add(DaXV1);
-			StoryTurn2AlarmPositon.Children.Add(DaYV1);
+			StoryTurn2AlarmPositon.Children.Add(heightAnimation);
+			StoryTurn2AlarmPositon.Children.Add(horizontalOffsetAnimation);
+			StoryTurn2AlarmPositon.Children.Add(verticalOffsetAnimation);
 			StoryTurn2AlarmPositon.Completed += new EventHandler(StoryTurn2AlarmPositon_Completed);
 		}
 
@@ -894,14 +892,14 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 
 				// Each animation starts from the live height and offsets, so the jump runs
 				// smoothly from the current view.
-				DaVH1.From = rootViewbox.ActualHeight;
-				DaVH1.To = vHeight;
+				heightAnimation.From = rootViewbox.ActualHeight;
+				heightAnimation.To = vHeight;
 
-				DaXV1.From = rootScrollViewer.HorizontalOffset;
-				DaXV1.To = ho;
+				horizontalOffsetAnimation.From = rootScrollViewer.HorizontalOffset;
+				horizontalOffsetAnimation.To = ho;
 
-				DaYV1.From = rootScrollViewer.VerticalOffset;
-				DaYV1.To = vo;
+				verticalOffsetAnimation.From = rootScrollViewer.VerticalOffset;
+				verticalOffsetAnimation.To = vo;
 				StoryTurn2AlarmPositon.Begin();
 			}
 		}
@@ -922,7 +920,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			vo = vOffset - rootScrollViewer.ActualHeight / 2.0;
 
 			// The height comes from the animation's To value rather than from the re-parsed value.
-			rootViewbox.Height = (double)DaVH1.To;
+			rootViewbox.Height = (double)heightAnimation.To;
 
 
 			rootScrollViewer.SetHorizontalOffset = ho;
@@ -1005,11 +1003,11 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			// The Viewbox's MinHeight is copied once, when it is created. Later changes to
 			// ViewboxMinHeight only affect the wheel clamp.
 			rootViewbox.MinHeight = this.ViewboxMinHeight;
-			UIElement temp4Content = rootScrollViewer.Content as UIElement;
+			UIElement scrollContent = rootScrollViewer.Content as UIElement;
 			// The content is detached from the scroll viewer before being re-parented, because an
 			// element can have only one logical parent.
 			rootScrollViewer.Content = null;
-			rootViewbox.Child = temp4Content;
+			rootViewbox.Child = scrollContent;
 			rootScrollViewer.Content = rootViewbox;
 
 			rootScrollViewer.PreviewMouseWheel += new MouseWheelEventHandler(rootScrollViewer_PreviewMouseWheel);
@@ -1031,8 +1029,7 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 		/// </summary>
 		private void RemoveViewboxFromScrollRoot()
 		{
-			UIElement temp4Content = rootScrollViewer.Content as UIElement;
-			Viewbox vb = temp4Content as Viewbox;
+			Viewbox vb = rootScrollViewer.Content as Viewbox;
 			UIElement content = vb.Child;
 
 			vb.Child = null;
@@ -1169,7 +1166,6 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 			if (IsDragable == false) return;
 			try
 			{
-				FrameworkElement curFE = e.Source as FrameworkElement;
 				// Text runs are not FrameworkElements, so a press on text starts a drag right
 				// away.
 				if (e.OriginalSource.GetType() == typeof(System.Windows.Documents.Run))
@@ -1177,56 +1173,48 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
 					BeginDragByMouse(e);
 					return;
 				}
-				FrameworkElement oriS = e.OriginalSource as FrameworkElement;
-				FrameworkElement parent = oriS.Parent as FrameworkElement;
-				FrameworkElement pTemp = (oriS.TemplatedParent) as FrameworkElement;
+				FrameworkElement originalSource = e.OriginalSource as FrameworkElement;
+				FrameworkElement parent = originalSource.Parent as FrameworkElement;
+				FrameworkElement templatedParent = originalSource.TemplatedParent as FrameworkElement;
 
-				string checkStr = oriS.GetType().Name;
-				string checkParent = string.Empty;
-				if (parent != null)
-					checkParent = parent.GetType().Name;
 				//------------------------------------------------------------------
-				//oriS为源，parent为oriS的parent，pTemp为oriS的TemplatedParent
-				Type oriSType = oriS.GetType();
-				Type pTId = null, ptIId = null;
-				Type pTSId = null, pIId = null;
-				Type pTI5Id = null;
-				if (pTemp != null)
+				//originalSource为源，parent为originalSource的parent，templatedParent为originalSource的TemplatedParent
+				Type templatedParentType = null, outerTemplatedParentType = null;
+				Type parentType = null;
+				Type templatedParentsParentType = null;
+				if (templatedParent != null)
 				{
-					pTId = pTemp.GetType();
-					if (pTemp.TemplatedParent != null)
-						ptIId = pTemp.TemplatedParent.GetType();
-					if (pTemp.Parent != null) pTI5Id = pTemp.Parent.GetType();
+					templatedParentType = templatedParent.GetType();
+					if (templatedParent.TemplatedParent != null)
+						outerTemplatedParentType = templatedParent.TemplatedParent.GetType();
+					if (templatedParent.Parent != null) templatedParentsParentType = templatedParent.Parent.GetType();
 				}
 				if (parent != null)
 				{
-					pTSId = parent.GetType();
-					FrameworkElement pP = parent.Parent as FrameworkElement;
-					if (pP != null)
-						pIId = pP.GetType();
+					parentType = parent.GetType();
 				}
 				// Presses inside buttons, checkboxes, toggles, expanders and tab items are left to
 				// those controls and start no drag. Custom controls are matched by type name.
-				if (ptIId != null && (pTId.Name == "ImageRadioButton" || pTId.Name == "GWButton" || pTId.Name == "ImageCheckBox" || pTId.Name == "CheckBox" || pTId == typeof(Button) || pTId == typeof(System.Windows.Controls.Primitives.ToggleButton)))
+				if (outerTemplatedParentType != null && (templatedParentType.Name == "ImageRadioButton" || templatedParentType.Name == "GWButton" || templatedParentType.Name == "ImageCheckBox" || templatedParentType.Name == "CheckBox" || templatedParentType == typeof(Button) || templatedParentType == typeof(System.Windows.Controls.Primitives.ToggleButton)))
 				{
 					return;
 				}
-				if (ptIId != null && (ptIId == typeof(Button) || ptIId.Name == "GWButton" || ptIId == typeof(System.Windows.Controls.Primitives.ToggleButton) || ptIId == typeof(Expander) || ptIId == typeof(TabItem)))
+				if (outerTemplatedParentType != null && (outerTemplatedParentType == typeof(Button) || outerTemplatedParentType.Name == "GWButton" || outerTemplatedParentType == typeof(System.Windows.Controls.Primitives.ToggleButton) || outerTemplatedParentType == typeof(Expander) || outerTemplatedParentType == typeof(TabItem)))
 				{
 					return;
 				}
-				if (pTI5Id != null && (pTI5Id.Name == "GWButton" || pTI5Id == typeof(Button)))
+				if (templatedParentsParentType != null && (templatedParentsParentType.Name == "GWButton" || templatedParentsParentType == typeof(Button)))
 				{
 					return;
 				}
-				if (pTSId != null && (pTSId.Name == "GWButton" || pTSId == typeof(CheckBox)))
+				if (parentType != null && (parentType.Name == "GWButton" || parentType == typeof(CheckBox)))
 				{
 					return;
 				}
 
 				// Any element, or its templated parent, tagged with this exact string opts out of
 				// dragging.
-				if (oriS.Tag != null && oriS.Tag.ToString() == "不要拖拽" || (pTemp != null && pTemp.Tag != null && pTemp.Tag.ToString() == "不要拖拽"))
+				if (originalSource.Tag != null && originalSource.Tag.ToString() == "不要拖拽" || (templatedParent != null && templatedParent.Tag != null && templatedParent.Tag.ToString() == "不要拖拽"))
 				{
 					return;
 				}
