@@ -76,9 +76,9 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
             // GWPageContentControl.
             if (System.String.IsNullOrWhiteSpace(title) == true)
             {
-                GWPageContentControl temp = this.pageContent as GWPageContentControl;
-                if (temp != null)
-                    title = temp.HeaderText;
+                GWPageContentControl page = this.pageContent as GWPageContentControl;
+                if (page != null)
+                    title = page.HeaderText;
             }
             TitleName = title;
         }
@@ -368,13 +368,12 @@ namespace AlarmCenter.GWWpfCustomControlLibrary
                 return null;
             string[] items = ClassNmOfLoadedAddin.Split(new char[] { '(', ')' });
             // A name of the form "X(key@value)" attaches "D" followed by the value to the built
-            // page; the key is read but not used.
+            // page; the key is not used.
             if (items.Length > 2)
             {
                 string[] item = items[1].Split(new char[] { '@' });
                 if (item.Length == 2)
                 {
-                    string key = item[0].ToUpper().Trim();
                     string value = item[1].Trim();
                     if (value != null)
                     {
